@@ -1,0 +1,19 @@
+namespace Microsoft.Office.Interop.Outlook
+{
+    using Microsoft.VisualBasic;
+    using stdole;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+    using System.Runtime.InteropServices.CustomMarshalers;
+
+    /// <summary>
+    /// Connects PropertyChange subscriptions to the ItemEvents_10 source interface.
+    /// </summary>
+    [ComEventInterface(typeof(ItemEvents_10), typeof(ItemEvents_10))]
+    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ItemEvents_10_Event")]
+    [ComImport()]
+    public interface ItemEvents_10_Event
+    {
+        event ItemEvents_10_PropertyChangeEventHandler PropertyChange;
+    }
+}

@@ -1,0 +1,14 @@
+namespace Microsoft.Office.Interop.Outlook
+{
+    using Microsoft.VisualBasic;
+    using stdole;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+    using System.Runtime.InteropServices.CustomMarshalers;
+
+    /// <summary>
+    /// Name is the changed property. Compare it as a string, because no other payload arrives.
+    /// </summary>
+    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ItemEvents_10_PropertyChangeEventHandler")]
+    public delegate void ItemEvents_10_PropertyChangeEventHandler([MarshalAs(UnmanagedType.BStr), In] string Name);
+}
