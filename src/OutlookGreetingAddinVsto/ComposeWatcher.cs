@@ -24,6 +24,18 @@ namespace OutlookGreetingAddinVsto
         private bool _processing;
         private bool _disposed;
 
+        /// <summary>
+        /// The state starts as Initializing; the mail's PropertyChange drives later passes.
+        /// </summary>
+        internal ComposeWatcher(Outlook.MailItem mail, Func<object> wordDocumentProvider)
+        {
+            _mail = mail;
+            _wordDocumentProvider = wordDocumentProvider;
+            _editorState = new EditorGreetingState();
+            _events = mail;
+            _events.PropertyChange += Mail_PropertyChange;
+        }
+
         internal void ProcessNow()
         {
             SafeProcess();
@@ -53,7 +65,7 @@ namespace OutlookGreetingAddinVsto
 
             try
             {
-                if (_editorState.Mode == EditorMode.Unknown)
+                if (_editorState.Mode == EditorMode.Initializing)
                 {
                     ProcessInitialState();
                 }
@@ -222,7 +234,7 @@ namespace OutlookGreetingAddinVsto
 
             // Retrying is needed only while the mode is undecided, a reply still lacks its
             // document or address, or a new message waits for its document.
-            if (_editorState.Mode != EditorMode.Unknown &&
+            if (_editorState.Mode != EditorMode.Initializing &&
                 _editorState.Mode != EditorMode.Reply &&
                 !_pendingNewMessageProcess)
             {
@@ -255,7 +267,7 @@ namespace OutlookGreetingAddinVsto
             SafeProcess();
 
             if (_replyFinished ||
-                (_editorState.Mode != EditorMode.Unknown &&
+                (_editorState.Mode != EditorMode.Initializing &&
                  _editorState.Mode != EditorMode.Reply &&
                  !_pendingNewMessageProcess) ||
                 _retryCount >= RetryLimit)
@@ -591,6 +603,22 @@ namespace OutlookGreetingAddinVsto
             {
                 return null;
             }
+        }
+
+        private void UnsubscribeMailEvents()
+        {
+            if (_events == null)
+                return;
+
+            try
+            {
+                _events.PropertyChange -= Mail_PropertyChange;
+            }
+            catch
+            {
+            }
+
+            _events = null;
         }
 
         public void Dispose()

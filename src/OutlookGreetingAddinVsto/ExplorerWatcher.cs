@@ -15,6 +15,16 @@ namespace OutlookGreetingAddinVsto
 
         internal event EventHandler Closed;
 
+        internal ExplorerWatcher(Outlook.Explorer explorer)
+        {
+            _explorer = explorer;
+            _events = explorer;
+            _events.SelectionChange += Explorer_SelectionChange;
+            _events.Close += Explorer_Close;
+            _events.InlineResponse += Explorer_InlineResponse;
+            _events.InlineResponseClose += Explorer_InlineResponseClose;
+        }
+
         internal bool Matches(Outlook.Explorer explorer)
         {
             return !_disposed && ReferenceEquals(_explorer, explorer);
@@ -163,6 +173,30 @@ namespace OutlookGreetingAddinVsto
             {
             }
             _selectionAttachTimer = null;
+        }
+
+        public void Dispose()
+        {
+            if (_disposed) return;
+            // Set first, so a tick arriving during teardown returns at once.
+            _disposed = true;
+            StopSelectionAttach();
+            EndInlineEditorSession();
+            if (_events != null)
+            {
+                try
+                {
+                    _events.SelectionChange -= Explorer_SelectionChange;
+                    _events.Close -= Explorer_Close;
+                    _events.InlineResponse -= Explorer_InlineResponse;
+                    _events.InlineResponseClose -= Explorer_InlineResponseClose;
+                }
+                catch
+                {
+                }
+                _events = null;
+            }
+            _explorer = null;
         }
 
         private void EndInlineEditorSession()

@@ -22,6 +22,14 @@ namespace OutlookGreetingAddinVsto
 
         internal event EventHandler Closed;
 
+        internal InspectorWatcher(Outlook.Inspector inspector)
+        {
+            _inspector = inspector;
+            _events = inspector;
+            _events.Activate += Inspector_Activate;
+            _events.Close += Inspector_Close;
+        }
+
         /// <summary>
         /// Compares the interop reference, not COM identity.
         /// </summary>
@@ -187,6 +195,28 @@ namespace OutlookGreetingAddinVsto
             {
                 handler(this, EventArgs.Empty);
             }
+        }
+
+        public void Dispose()
+        {
+            if (_disposed) return;
+            // Set first, so a tick arriving during teardown returns at once.
+            _disposed = true;
+            StopAttachRetry();
+            DisposeComposeWatcher();
+            if (_events != null)
+            {
+                try
+                {
+                    _events.Activate -= Inspector_Activate;
+                    _events.Close -= Inspector_Close;
+                }
+                catch
+                {
+                }
+                _events = null;
+            }
+            _inspector = null;
         }
 
         private void DisposeComposeWatcher()

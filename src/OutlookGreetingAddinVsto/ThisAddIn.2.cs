@@ -38,6 +38,62 @@ namespace OutlookGreetingAddinVsto
         private object missing = System.Type.Missing;
 
         /// <summary>
+        /// Held for the add-in's lifetime so their events stay connected.
+        /// </summary>
+        private Outlook.Inspectors _inspectors;
+
+        private Outlook.Explorers _explorers;
+
+        /// <summary>
+        /// Hooks new compose and main windows, then the main window already open.
+        /// </summary>
+        private void ThisAddIn_Startup(object sender, EventArgs e)
+        {
+            try
+            {
+                _inspectors = Application.Inspectors;
+                _inspectors.NewInspector += Inspectors_NewInspector;
+                _explorers = Application.Explorers;
+                _explorers.NewExplorer += Explorers_NewExplorer;
+                AddExplorerWatcher(Application.ActiveExplorer());
+                Logger.Info("Add-in gestartet.");
+            }
+            catch (Exception ex)
+            {
+                Logger.Error("Start des Add-ins fehlgeschlagen.", ex);
+            }
+        }
+
+        private void ThisAddIn_Shutdown(object sender, EventArgs e)
+        {
+            if (_inspectors != null)
+            {
+                _inspectors.NewInspector -= Inspectors_NewInspector;
+                _inspectors = null;
+            }
+
+            if (_explorers != null)
+            {
+                _explorers.NewExplorer -= Explorers_NewExplorer;
+                _explorers = null;
+            }
+
+            foreach (InspectorWatcher watcher in _inspectorWatchers)
+            {
+                watcher.Dispose();
+            }
+
+            foreach (ExplorerWatcher watcher in _explorerWatchers)
+            {
+                watcher.Dispose();
+            }
+
+            _inspectorWatchers.Clear();
+            _explorerWatchers.Clear();
+            Logger.Info("Add-in beendet.");
+        }
+
+        /// <summary>
         /// Exceptions are caught and only logged, so a failure for one window does not leave this
         /// event handler. A later window is still handled.
         /// </summary>

@@ -11,6 +11,7 @@ namespace OutlookGreetingAddinVsto
         /// Static holders the VSTO runtime fills once at startup.
         /// </summary>
         private static Factory _factory;
+        private static global::OutlookGreetingAddinVsto.ThisAddIn _thisAddIn;
         private static global::OutlookGreetingAddinVsto.ThisRibbonCollection _thisRibbonCollection;
         private static global::OutlookGreetingAddinVsto.ThisFormRegionCollection _thisFormRegionCollection;
 

@@ -11,7 +11,6 @@ namespace Microsoft.Office.Interop.Outlook
 
     [Guid("0006304B-0000-0000-C000-000000000046")]
     [ComImport()]
-    [TypeIdentifier()]
     public interface AddressEntry
     {
         /// <summary>

@@ -10,7 +10,6 @@ namespace Microsoft.Office.Interop.Outlook
     [ComImport()]
     [Guid("0006300F-0000-0000-C000-000000000046")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    [TypeIdentifier()]
     public interface ExplorerEvents_10
     {
         /// <summary>

@@ -10,9 +10,7 @@ namespace Microsoft.Office.Interop.Outlook
     /// ComEventInterface maps these events onto the ExplorerEvents_10 source interface. Adding a
     /// handler connects to Outlook's event source, and removing it disconnects.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ExplorerEvents_10_Event")]
     [ComEventInterface(typeof(ExplorerEvents_10), typeof(ExplorerEvents_10))]
-    [ComImport()]
     public interface ExplorerEvents_10_Event
     {
         event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;

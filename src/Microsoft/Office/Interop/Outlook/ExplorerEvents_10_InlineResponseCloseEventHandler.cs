@@ -9,6 +9,5 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>
     /// Has no arguments, matching the InlineResponseClose source method.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ExplorerEvents_10_InlineResponseCloseEventHandler")]
     public delegate void ExplorerEvents_10_InlineResponseCloseEventHandler();
 }

@@ -9,6 +9,5 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>
     /// Receives the inline item as IDispatch, so it arrives typed as object and must be cast.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ExplorerEvents_10_InlineResponseEventHandler")]
     public delegate void ExplorerEvents_10_InlineResponseEventHandler([MarshalAs(UnmanagedType.IDispatch)] object Item);
 }

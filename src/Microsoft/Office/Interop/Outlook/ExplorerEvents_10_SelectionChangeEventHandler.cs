@@ -9,6 +9,5 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>
     /// Takes no arguments. Read the current selection from the explorer when this fires.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ExplorerEvents_10_SelectionChangeEventHandler")]
     public delegate void ExplorerEvents_10_SelectionChangeEventHandler();
 }

@@ -14,7 +14,6 @@ namespace Microsoft.Office.Interop.Outlook
     [Guid("0006302A-0000-0000-C000-000000000046")]
     [ComImport()]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    [TypeIdentifier()]
     public interface InspectorEvents_10
     {
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]

@@ -11,8 +11,6 @@ namespace Microsoft.Office.Interop.Outlook
     /// source methods.
     /// </summary>
     [ComEventInterface(typeof(InspectorEvents_10), typeof(InspectorEvents_10))]
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.InspectorEvents_10_Event")]
-    [ComImport()]
     public interface InspectorEvents_10_Event
     {
         event InspectorEvents_10_ActivateEventHandler Activate;

@@ -9,6 +9,5 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>
     /// Receives the new inspector window. The signature must match Inspectors.NewInspector.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.InspectorsEvents_NewInspectorEventHandler")]
     public delegate void InspectorsEvents_NewInspectorEventHandler([MarshalAs(UnmanagedType.Interface), In] Inspector Inspector);
 }

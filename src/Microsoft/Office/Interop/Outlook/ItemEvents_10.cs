@@ -12,7 +12,6 @@ namespace Microsoft.Office.Interop.Outlook
     /// subscribed.
     /// </summary>
     [Guid("0006302B-0000-0000-C000-000000000046")]
-    [TypeIdentifier()]
     [ComImport()]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ItemEvents_10

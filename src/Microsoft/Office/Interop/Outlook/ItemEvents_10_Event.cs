@@ -10,8 +10,6 @@ namespace Microsoft.Office.Interop.Outlook
     /// Connects PropertyChange subscriptions to the ItemEvents_10 source interface.
     /// </summary>
     [ComEventInterface(typeof(ItemEvents_10), typeof(ItemEvents_10))]
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ItemEvents_10_Event")]
-    [ComImport()]
     public interface ItemEvents_10_Event
     {
         event ItemEvents_10_PropertyChangeEventHandler PropertyChange;

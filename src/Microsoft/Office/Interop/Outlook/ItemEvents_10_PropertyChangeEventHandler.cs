@@ -9,6 +9,5 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>
     /// Name is the changed property. Compare it as a string, because no other payload arrives.
     /// </summary>
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ItemEvents_10_PropertyChangeEventHandler")]
     public delegate void ItemEvents_10_PropertyChangeEventHandler([MarshalAs(UnmanagedType.BStr), In] string Name);
 }

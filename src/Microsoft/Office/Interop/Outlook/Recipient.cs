@@ -11,7 +11,6 @@ namespace Microsoft.Office.Interop.Outlook
 
     [Guid("00063045-0000-0000-C000-000000000046")]
     [ComImport()]
-    [TypeIdentifier()]
     public interface Recipient
     {
         /// <summary>
