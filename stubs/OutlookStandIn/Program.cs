@@ -44,6 +44,8 @@ namespace OutlookStandIn
                 {
                     var mail = new Mail(addresses);
                     var document = new WordDocument(ReplyBody(argument));
+                    // The main window holds one inline reply, so the one it held before leaves the stack.
+                    open = new Stack<(Mail Mail, WordDocument Document, Action Close)>(open.Where(o => o.Document != outlook.MainWindow.ActiveInlineResponseWordEditor).Reverse());
                     outlook.MainWindow.StartInlineResponse(mail, document);
                     open.Push((mail, document, outlook.MainWindow.CloseInlineResponse));
                 }
